@@ -212,7 +212,7 @@ namespace UnityEngine
         internal static float time;
     }
 
-    public enum KeyCode { None, Return, Escape, Space, Tab, A, C, D, E, F, R, S, W, UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl }
+    public enum KeyCode { Return, Escape, Space, Tab, A, C, D, E, F, R, S, W, UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl }
 
     /// <summary>Keys held by the host; the edges are seen on the frame that they change.</summary>
     public static class Input

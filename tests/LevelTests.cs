@@ -63,7 +63,7 @@ public class LevelTests
         Level();
         Assert.Contains("panels: questP | cursor None", Do("hold Tab"));
         Do("mouse 100 50");
-        Assert.Equal(Vector3.zero, GameObject.Find("Camera").transform.eulerAngles);
+        Assert.Equal(new Vector3(0f, 0f, 0f), GameObject.Find("Camera").transform.eulerAngles);
         Assert.Contains("panels:  | cursor Locked", Do("hold Tab"));
     }
 
@@ -207,8 +207,10 @@ public class LevelTests
         Assert.Equal(new Vector3(22.5f, 32.3f, -3.7f), Position("Player"));
         Assert.True(Stats.ropeUseSound.isPlaying);
         Stats.ropeUseSound.Stop();
+        Do("hold W 0.04", "wait 1");
+        var top = Position("Player");
         Do("hold F");
-        Assert.Equal(new Vector3(22.5f, 32.3f, -3.7f), Position("Player"));
+        Assert.Equal(top, Position("Player"));
         Assert.True(Stats.ropeUseSound.isPlaying);
     }
 

@@ -35,8 +35,11 @@ public class RuleTests
         Assert.Equal(0, player.stick);
         Do("hold F");
         Assert.Equal(1, player.stick);
-        Do("wait 6", "hold F");
+        Do("wait 6");
+        float hunger = player.hunger;
+        Do("hold F");
         Assert.Equal(1, player.stick);
+        Assert.True(player.hunger < hunger);
         Assert.Null(GameObject.Find("ItemsContainer").transform.Find("Bushes").GetChild(0).Find("bush"));
     }
 
