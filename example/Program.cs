@@ -91,10 +91,12 @@ public static class Host
         var sample = go.AddComponent<DropdownSample>();
         var text = new GameObject("Text", go).AddComponent<TextMeshProUGUI>();
         Scenes.Set(sample, "text", text);
-        Scenes.Set(sample, "dropdownWithoutPlaceholder", new GameObject("Dropdown", go).AddComponent<TMP_Dropdown>());
-        Scenes.Set(sample, "dropdownWithPlaceholder", new GameObject("Dropdown with placeholder", go).AddComponent<TMP_Dropdown>());
-        go.transform.GetChild(1).GetComponent<TMP_Dropdown>().value = withoutPlaceholder;
-        go.transform.GetChild(2).GetComponent<TMP_Dropdown>().value = withPlaceholder;
+        var plain = new GameObject("Dropdown", go).AddComponent<TMP_Dropdown>();
+        var placeholder = new GameObject("Dropdown with placeholder", go).AddComponent<TMP_Dropdown>();
+        plain.value = withoutPlaceholder;
+        placeholder.value = withPlaceholder;
+        Scenes.Set(sample, "dropdownWithoutPlaceholder", plain);
+        Scenes.Set(sample, "dropdownWithPlaceholder", placeholder);
         var button = new GameObject("Button", go).AddComponent<Button>();
         button.onClick.AddListener(sample.OnButtonClick);
         button.onClick.Invoke();

@@ -17,7 +17,7 @@ public static class Scenes
         var menu = new GameObject("Menu");
         var stats = menu.AddComponent<StatsMenu>();
         var canvas = new GameObject("Canvas");
-        var settingsP = Panel("settingsP", canvas);
+        var settingsP = Off("settingsP", canvas);
         Set(stats, "go", Button("go", canvas));
         Set(stats, "settings", Button("settings", canvas));
         Set(stats, "exit", Button("exit", canvas));
@@ -53,22 +53,22 @@ public static class Scenes
         stats.bushesCount = 1;
 
         var canvas = new GameObject("Canvas");
-        var pauseP = Panel("pauseP", canvas);
+        var pauseP = Off("pauseP", canvas);
         Set(stats, "pauseP", pauseP);
         Set(stats, "resumeB", Button("resumeB", pauseP));
         Set(stats, "settingsB", Button("settingsB", pauseP));
         Set(stats, "exit1B", Button("exit1B", pauseP));
-        var settingsP = Panel("settingsP", canvas);
+        var settingsP = Off("settingsP", canvas);
         Set(stats, "settingsP", settingsP);
         Set(stats, "sensS", new GameObject("sensS", settingsP).AddComponent<Slider>());
         Set(stats, "volumeS", new GameObject("volumeS", settingsP).AddComponent<Slider>());
-        var endP = Panel("endP", canvas);
+        var endP = Off("endP", canvas);
         Set(stats, "endP", endP);
         Set(stats, "regoB", Button("regoB", endP));
         Set(stats, "exit2B", Button("exit2B", endP));
-        Set(stats, "winP", Panel("winP", canvas));
-        stats.questP = Panel("questP", canvas);
-        stats.hps = Panel("hps", canvas);
+        Set(stats, "winP", Off("winP", canvas));
+        stats.questP = Off("questP", canvas);
+        stats.hps = Off("hps", canvas);
 
         var cutscene = new GameObject("Cutscene").AddComponent<Animation>();
         cutscene.length = 15f;
@@ -77,7 +77,7 @@ public static class Scenes
         stats.finishAnim = new GameObject("FinishAnimation").AddComponent<Animation>();
         stats.finishAnim.length = 3f;
         stats.cutsceneCam = new GameObject("cutsceneCam");
-        stats.tunnelLight = Panel("tunnelLight", null);
+        stats.tunnelLight = Off("tunnelLight", null);
 
         var player = Place(new GameObject("Player"), 0f, 1f, 0f);
         player.tag = "Player";
@@ -114,9 +114,9 @@ public static class Scenes
         camera.AddComponent<CamFollow>();
         stats.camAnim = new GameObject("Main Camera", camera).AddComponent<Animator>();
 
-        interaction.rope = Panel("Rope", null);
+        interaction.rope = Off("Rope", null);
         interaction.collectableMask = 1 << CollectableLayer;
-        interaction.torch = Panel("Torch", camera);
+        interaction.torch = Off("Torch", camera);
         interaction.skyboxTorchOn = new Material { name = "skyboxTorchOn" };
         interaction.skyboxTorchOff = new Material { name = "skyboxTorchOff" };
         interaction.dirLight = new GameObject("Directional Light").AddComponent<Light>();
@@ -201,7 +201,8 @@ public static class Scenes
         return box;
     }
 
-    static GameObject Panel(string name, GameObject parent)
+    /// <summary>An object switched off, as a panel is until it is shown.</summary>
+    static GameObject Off(string name, GameObject parent)
     {
         var panel = new GameObject(name, parent);
         panel.SetActive(false);
