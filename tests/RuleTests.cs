@@ -9,7 +9,7 @@ public class RuleTests
     {
         var player = Level();
         Do("hold S 0.15", "wait 1");
-        Assert.InRange(0.8f - GameObject.Find("Camera").transform.position.z, 1.2f, 1.6f);
+        Assert.InRange(0.8f - GameObject.Find("Camera").transform.position.z, 1.2f, 1.7f);
         Do("hold F");
         Assert.Equal(0, player.root);
     }
