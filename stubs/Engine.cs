@@ -73,20 +73,21 @@ namespace UnityEngine
             go.transform.children.ToList().ForEach(c => Remove(c.gameObject));
         }
 
-        static List<MonoBehaviour> Active() =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        /// <summary>The components of type T on active objects.</summary>
+        internal static List<T> Active<T>() =>
+            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         /// <summary>Awake, then Start, for behaviours on active objects that have not had them; then the message.</summary>
         static void Send(string message)
         {
-            foreach (var b in Active().Where(b => !b.awoken)) { b.awoken = true; Call(b, "Awake"); }
-            foreach (var b in Active().Where(b => !b.started))
+            foreach (var b in Active<MonoBehaviour>().Where(b => !b.awoken)) { b.awoken = true; Call(b, "Awake"); }
+            foreach (var b in Active<MonoBehaviour>().Where(b => !b.started))
             {
                 if (!b.gameObject.activeInHierarchy) continue;
                 b.started = true;
                 Call(b, "Start");
             }
-            foreach (var b in Active())
+            foreach (var b in Active<MonoBehaviour>())
                 if (b.gameObject.activeInHierarchy && !b.gameObject.destroyed) Call(b, message);
         }
 

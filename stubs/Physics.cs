@@ -76,9 +76,6 @@ namespace UnityEngine
             triggers.Clear();
         }
 
-        static List<T> Active<T>() =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
-
         /// <summary>How far a must move, along one axis, to leave b; null when they do not overlap.</summary>
         static Vector3? Push(Collider a, Collider b)
         {
@@ -99,9 +96,9 @@ namespace UnityEngine
         /// <summary>One fixed step: bodies move and are pushed out, then collision and trigger messages.</summary>
         internal static void Step(float dt)
         {
-            var colliders = Active<Collider>();
+            var colliders = Engine.Active<Collider>();
             var touching = new HashSet<(Collider, Collider)>();
-            foreach (var rb in Active<Rigidbody>())
+            foreach (var rb in Engine.Active<Rigidbody>())
             {
                 rb.Move(dt);
                 foreach (var own in colliders.Where(c => !c.isTrigger && c.body == rb))
@@ -151,7 +148,7 @@ namespace UnityEngine
             hitInfo = default;
             var dir = direction * (1f / direction.magnitude);
             float best = maxDistance;
-            foreach (var c in Active<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (var c in Engine.Active<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
                 float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };

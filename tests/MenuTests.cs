@@ -5,7 +5,8 @@ using static Game;
 
 public class MenuTests
 {
-    static float[] SoundVolumes() => ((AudioSource[])Field(Find<StatsMenu>("Menu"), "sounds")).Select(s => s.volume).ToArray();
+    static AudioSource[] Sounds() => (AudioSource[])Field(Find<StatsMenu>("Menu"), "sounds");
+    static float[] SoundVolumes() => Sounds().Select(s => s.volume).ToArray();
 
     [Fact]
     public void FirstLaunchStoresHalfSettingsAndSetsTheSoundsFromThem()
@@ -21,7 +22,7 @@ public class MenuTests
     public void GoButtonPlaysTheClickAndLoadsTheLevel()
     {
         Menu();
-        var click = ((AudioSource[])Field(Find<StatsMenu>("Menu"), "sounds"))[2];
+        var click = Sounds()[2];
         Assert.StartsWith("scene 1 | cutscene", Do("click go"));
         Assert.True(click.isPlaying);
     }
