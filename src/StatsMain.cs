@@ -585,8 +585,9 @@ public class StatsMain : MonoBehaviour
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
         pauseP.SetActive(true);
-        // The mission panel is hidden on pause.
+        // The mission panel is hidden on pause, and its flag cleared so the next Tab opens it.
         questP.SetActive(false);
+        isQuest = false;
         uiSound.Play();
         camAnim.speed = 0;
     }

@@ -76,8 +76,7 @@ public class StatsMenu : MonoBehaviour
         //Проверка первого захода в игру
         if (!PlayerPrefs.HasKey("first"))
         {
-            // On first launch this wipes all prefs and writes 0.5 defaults. "first" is set
-            // afterwards because DeleteAll would erase it.
+            // On first launch this wipes all prefs and writes 0.5 defaults and the "first" flag.
             ResetProgress();
             PlayerPrefs.SetInt("first", 1);
             PlayerPrefs.Save();
@@ -184,8 +183,10 @@ public class StatsMenu : MonoBehaviour
     /// </summary>
     void ResetProgress()
     {
-        // This also deletes "first", so the next launch runs the reset again.
+        // DeleteAll also deletes "first". It is set again so the next launch keeps what is saved
+        // after the reset.
         PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("first", 1);
         PlayerPrefs.SetFloat("sens", 0.5f);
         PlayerPrefs.SetFloat("volume", 0.5f);
         PlayerPrefs.Save();

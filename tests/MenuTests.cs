@@ -67,5 +67,8 @@ public class MenuTests
         Assert.Contains("sensS 0.5 | volumeS 0.5", Do("click resetProgress"));
         Menu(firstLaunch: false);
         Assert.Equal((0.5f, 0.5f), (PlayerPrefs.GetFloat("sens"), PlayerPrefs.GetFloat("volume")));
+        Do("click settings", "click resetProgress", "slider sensS 0.8");
+        Menu(firstLaunch: false);
+        Assert.Contains("sensS 0.8 | volumeS 0.5", Do("click settings"));
     }
 }
