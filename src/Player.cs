@@ -144,10 +144,10 @@ public class Player : MonoBehaviour
         torchT.text = string.Format("{0}", (int)torch);
         warmT.text = string.Format("{0}", (int)warm);
         hungerT.text = string.Format("{0}", (int)hunger);
-        stickT.text = string.Format("Stick x{0}", (int)stick);
-        rootT.text = string.Format("Root x{0}", (int)root);
-        flintT.text = string.Format("Flint x{0}", (int)flint);
-        ropeT.text = string.Format("Rope x{0}", (int)(isRope ? 1 : 0));
+        stickT.text = string.Format("Stick x{0}", stick);
+        rootT.text = string.Format("Root x{0}", root);
+        flintT.text = string.Format("Flint x{0}", flint);
+        ropeT.text = string.Format("Rope x{0}", isRope ? 1 : 0);
     }
     /// <summary>
     /// Spikes kill only during a fall marked by dieOnLand; deadWater always kills.

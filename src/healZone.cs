@@ -10,16 +10,14 @@ public class healZone : MonoBehaviour
         if(other.transform.tag == "Player")
         {
             // The Player is looked up by name on every contact, not taken from the collider.
-            Player Player = GameObject.Find("Player").GetComponent<Player>();
-            Player.inSaveZone = true;
+            GameObject.Find("Player").GetComponent<Player>().inSaveZone = true;
         }
     }
     private void OnTriggerExit(Collider other)
     {
         if(other.transform.tag == "Player")
         {
-            Player Player = GameObject.Find("Player").GetComponent<Player>();
-            Player.inSaveZone = false;
+            GameObject.Find("Player").GetComponent<Player>().inSaveZone = false;
         }
     }
 }
