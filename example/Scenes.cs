@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Unity's part for the two scenes: build index 0, the menu, and 1, the level. Each holds only the objects
-/// that the scripts look up or that a job needs to be reached, with their fields set as a scene file sets them.
+/// that the scripts look up or that play needs, with their fields set as a scene file sets them.
 /// </summary>
 public static class Scenes
 {
